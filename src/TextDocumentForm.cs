@@ -11,7 +11,7 @@ public sealed class TextDocumentForm : SharedFileDocumentForm
     /// </summary>
     private static readonly Regex TokenPattern = new(
         """
-        <!--[\s\S]*?-->|<[/?][A-Za-z][^>]*>|//.*?$|/\*[\s\S]*?\*/|"(?:\\.|[^"\\])*"|'(?:\\.|[^'\\])*'|\b(?:abstract|as|async|await|bool|break|case|catch|class|const|continue|def|else|enum|export|false|for|foreach|function|if|import|in|interface|let|namespace|new|null|private|protected|public|return|static|string|struct|this|throw|true|try|using|var|void|while|yield)\b
+        <!--[\s\S]*?-->|<[/?]?[A-Za-z][^>]*>|//.*?$|/\*[\s\S]*?\*/|"(?:\\.|[^"\\])*"|'(?:\\.|[^'\\])*'|\b(?:abstract|as|async|await|bool|break|case|catch|class|const|continue|def|else|enum|export|false|for|foreach|function|if|import|in|interface|let|namespace|new|null|private|protected|public|return|static|string|struct|this|throw|true|try|using|var|void|while|yield)\b
         """,
         RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled);
 
@@ -51,7 +51,7 @@ public sealed class TextDocumentForm : SharedFileDocumentForm
             {
                 _text.Select(token.Index, token.Length);
                 // Anything not a comment or string, such as tags and keywords, is blue.
-                _text.SelectionColor = token.Value.StartsWith("//", StringComparison.Ordinal) || token.Value.StartsWith("/*", StringComparison.Ordinal)
+                _text.SelectionColor = token.Value.StartsWith("//", StringComparison.Ordinal) || token.Value.StartsWith("/*", StringComparison.Ordinal) || token.Value.StartsWith("<!--", StringComparison.Ordinal)
                     ? Color.ForestGreen
                     : token.Value.StartsWith("\"", StringComparison.Ordinal) || token.Value.StartsWith("'", StringComparison.Ordinal)
                         ? Color.Firebrick
